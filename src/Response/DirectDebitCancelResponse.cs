@@ -1,0 +1,91 @@
+using System;
+
+namespace ObdeRix.PelroFen.Response
+{
+    /// <summary>
+    /// Result of cancelling a direct debit. ReferenceParent names the transaction that was voided.
+    /// </summary>
+    public class DirectDebitCancelResponse: PelroFenResponse
+	{
+		private String reference;
+		private String referenceParent;
+		private String merchantTxId;
+		private String backendTxId;
+		/// <summary>
+		/// Nullable amount; check HasValue before use.
+		/// </summary>
+		private int? amount;
+		private String currency;
+		/// <summary>
+		/// Null when no payment result was returned; otherwise an EC_ code.
+		/// </summary>
+		private int? resultPayment;
+
+        public DirectDebitCancelResponse(String reference, String referenceParent, String merchantTxId, String backendTxId, int? amount, String currency, int? resultPayment)
+        {
+			this.reference = reference;
+			this.referenceParent = referenceParent;
+			this.merchantTxId = merchantTxId;
+			this.backendTxId = backendTxId;
+			this.amount = amount;
+			this.currency = currency;
+			this.resultPayment = resultPayment;
+        }
+
+		public String Reference
+        {
+			get
+            {
+				return this.reference;
+			}
+		}
+
+		public String ReferenceParent
+        {
+			get
+            {
+				return this.referenceParent;
+			}
+		}
+
+		public String MerchantTxId
+        {
+			get
+            {
+				return this.merchantTxId;
+			}
+		}
+
+		public String BackendTxId
+        {
+			get
+            {
+				return this.backendTxId;
+			}
+		}
+
+		public int? Amount
+        {
+			get
+            {
+				return this.amount;
+			}
+		}
+
+		public String Currency
+        {
+			get
+            {
+				return this.currency;
+			}
+		}
+
+		public int? ResultPayment
+        {
+			get
+            {
+				return this.resultPayment;
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+namespace ObdeRix.PelroFen.Response
+{
+    public class GiropayIDCheckResponse : PelroFenResponse
+    {
+        private string reference;
+        private string redirect;
+
+        public GiropayIDCheckResponse(string reference, string redirect)
+        {
+            this.reference = reference;
+            this.redirect = redirect;
+        }
+
+        public string Reference
+        {
+            get { return reference; }
+        }
+
+        public string Redirect
+        {
+            get { return redirect; }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+
+namespace ObdeRix.PelroFen.Response
+{
+    public class PelroFenResponse
+    {
+    }
+}
