@@ -8,7 +8,7 @@ namespace ObdeRix.PelroFen
     /// last decides every endpoint. A field added to the class must be added to all four sets.
     /// Otherwise it keeps the previous set's value, or stays null if no set that ran assigned it.
     /// </summary>
-    public class PelroFenUrlProvider
+    public partial class PelroFenUrlProvider
     {
         // EPS bankstatus
         protected string epsBankstatusUrl;

@@ -15,6 +15,8 @@ namespace ObdeRix.PelroFen
         protected Merchant merchant;
         protected int id;
         protected string password;
+        protected int connectTimeout;
+        protected int readTimeout;
 
         public Project(Merchant merchant, int id, string password)
         {
@@ -40,6 +42,26 @@ namespace ObdeRix.PelroFen
         public string getPassword()
         {
             return password;
+        }
+
+        public int getConnectTimeout()
+        {
+            return connectTimeout;
+        }
+
+        public void setConnectTimeout(int connectTimeout)
+        {
+            this.connectTimeout = connectTimeout;
+        }
+
+        public int getReadTimeout()
+        {
+            return readTimeout;
+        }
+
+        public void setReadTimeout(int readTimeout)
+        {
+            this.readTimeout = readTimeout;
         }
 
         /**
@@ -159,11 +181,11 @@ namespace ObdeRix.PelroFen
                 string kassenzeichen
             )
         {
-            return new GiropayTransactionRequest(this, giropayMerchantId, merchantTxId, amount, currency, purpose,
+            return new GiropayTransactionRequest(this, giropayMerchantId, merchantTxId, amount, currency, purpose, null, null, null,
                 shoppingCartType, shippingAddresseFirstName, shippingAddresseLastName, shippingCompany,
                 shippingAdditionalAddressInformation, shippingStreet, shippingStreetNumber, shippingZipCode, shippingCity,
                 shippingCountry, shippingEmail, merchantOrderReferenceNumber, cart, deliveryType, urlRedirect, urlNotify,
-                kassenzeichen);
+                kassenzeichen, null);
         }
 
         /**

@@ -132,7 +132,7 @@ namespace ObdeRix.PelroFen.Request
         /// getString. Any exception from these reads becomes a PelroFenException, while
         /// exceptions from executeRequest propagate as thrown.
         /// </summary>
-        public Response.CreditCardRecurringTransactionResponse execute()
+        public ObdeRix.PelroFen.Response.CreditCardRecurringTransactionResponse execute()
         {
             JObject response = this.executeRequest();
             string reference = null;
@@ -148,7 +148,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new Response.CreditCardRecurringTransactionResponse(reference, backendTxId, resultPayment);
+            return new ObdeRix.PelroFen.Response.CreditCardRecurringTransactionResponse(reference, backendTxId, resultPayment);
         }
 
         /// <summary>

@@ -190,7 +190,7 @@ namespace ObdeRix.PelroFen.Request
         /// exceptions raised while reading the three fields are wrapped in PelroFenException,
         /// with the original kept as the inner exception.
         /// </summary>
-        public Response.DirectDebitTransactionWithPaymentPageResponse execute()
+        public ObdeRix.PelroFen.Response.DirectDebitTransactionWithPaymentPageResponse execute()
         {
             JObject response = this.executeRequest();
             string reference = null;
@@ -207,7 +207,7 @@ namespace ObdeRix.PelroFen.Request
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
             // The three strings are passed on exactly as JsonTools.getString returned them.
-            return new Response.DirectDebitTransactionWithPaymentPageResponse(reference, mandateReference, redirect);
+            return new ObdeRix.PelroFen.Response.DirectDebitTransactionWithPaymentPageResponse(reference, mandateReference, redirect);
         }
 
         /// <summary>

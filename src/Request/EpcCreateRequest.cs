@@ -131,7 +131,7 @@ namespace ObdeRix.PelroFen.Request
         /// Any exception during that reading becomes a PelroFenException, while failures inside
         /// executeRequest pass through unwrapped.
         /// </summary>
-        public Response.EpcCreateResponse execute()
+        public ObdeRix.PelroFen.Response.EpcCreateResponse execute()
         {
             JObject response = this.executeRequest();
             // Declared without initial values because every path either assigns both in the try or
@@ -146,7 +146,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new Response.EpcCreateResponse(reference, image);
+            return new ObdeRix.PelroFen.Response.EpcCreateResponse(reference, image);
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace ObdeRix.PelroFen.Request
         /// getString. The first read that throws stops the rest, and its exception is rethrown as
         /// PelroFenException with the cause attached.
         /// </summary>
-        public Response.EpcGetResponse execute()
+        public ObdeRix.PelroFen.Response.EpcGetResponse execute()
         {
             JObject response = this.executeRequest();
             int? amount;
@@ -102,7 +102,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new Response.EpcGetResponse(amount, currency, purposetext, purposecode, paymentreference, infotext, receiverName, receiverIban, receiverBic, reference, image);
+            return new ObdeRix.PelroFen.Response.EpcGetResponse(amount, currency, purposetext, purposecode, paymentreference, infotext, receiverName, receiverIban, receiverBic, reference, image);
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace ObdeRix.PelroFen.Request
         /// The locals start at null, but any exception while reading them is rethrown as
         /// PelroFenException, so a partly read response is never returned.
         /// </summary>
-        public Response.EpsBankstatusResponse execute()
+        public ObdeRix.PelroFen.Response.EpsBankstatusResponse execute()
         {
             JObject response = this.executeRequest();
             string bic = null, bankname = null;
@@ -57,7 +57,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new Response.EpsBankstatusResponse(bic, bankname, eps);
+            return new ObdeRix.PelroFen.Response.EpsBankstatusResponse(bic, bankname, eps);
         }
 
         public override string ToString()

@@ -38,7 +38,7 @@ namespace ObdeRix.PelroFen.Request
         /// two-entry dictionary A→B and C→D, while {"issuer":{"A":1}} fails with invalid json value
         /// type.
         /// </summary>
-        public Response.EpsIssuerListResponse execute()
+        public ObdeRix.PelroFen.Response.EpsIssuerListResponse execute()
         {
             JObject response = this.executeRequest();
             Dictionary<string, string> issuer = null;
@@ -84,7 +84,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new Response.EpsIssuerListResponse(issuer);
+            return new ObdeRix.PelroFen.Response.EpsIssuerListResponse(issuer);
         }
 
         public override string ToString()

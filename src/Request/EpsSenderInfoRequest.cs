@@ -43,7 +43,7 @@ namespace ObdeRix.PelroFen.Request
         /// with the cause kept as the inner exception; errors from executeRequest itself are not
         /// wrapped here.
         /// </summary>
-        public Response.EpsSenderInfoResponse execute()
+        public ObdeRix.PelroFen.Response.EpsSenderInfoResponse execute()
         {
             JObject response = this.executeRequest();
             string accountholder = null, iban = null, bic = null;
@@ -57,7 +57,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new Response.EpsSenderInfoResponse(accountholder, iban, bic);
+            return new ObdeRix.PelroFen.Response.EpsSenderInfoResponse(accountholder, iban, bic);
         }
 
         /// <summary>

@@ -105,7 +105,7 @@ namespace ObdeRix.PelroFen.Request
         /// Reads reference and then redirect; the first read that fails skips the second, and its
         /// exception is rethrown as PelroFenException.
         /// </summary>
-        public Response.EpsTransactionResponse execute()
+        public ObdeRix.PelroFen.Response.EpsTransactionResponse execute()
         {
             JObject response = this.executeRequest();
             string reference = null;
@@ -119,7 +119,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new Response.EpsTransactionResponse(reference, redirect);
+            return new ObdeRix.PelroFen.Response.EpsTransactionResponse(reference, redirect);
         }
 
         /// <summary>

@@ -639,7 +639,7 @@ namespace ObdeRix.PelroFen.Request
         /// <exception cref="PelroFenException">
         /// When an error occurs a PelroFenException is thrown
         /// </exception>
-        public Response.PaydirektTransactionResponse execute()
+        public ObdeRix.PelroFen.Response.PaydirektTransactionResponse execute()
         {
             // executeRequest comes from the base class and returns the reply as a JObject.
             // Exceptions raised inside it are outside the try below and pass through unwrapped.
@@ -658,7 +658,7 @@ namespace ObdeRix.PelroFen.Request
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
             // Only reference and redirect are passed on to the response object.
-            return new Response.PaydirektTransactionResponse(reference, redirect);
+            return new ObdeRix.PelroFen.Response.PaydirektTransactionResponse(reference, redirect);
         }
 
         /// <summary>

@@ -188,7 +188,7 @@ namespace ObdeRix.PelroFen.Request
         /// <exception cref="PelroFenException">
         /// When an error occurs a PelroFenException is thrown
         /// </exception>
-        public Response.PaymentPageCaptureResponse execute()
+        public ObdeRix.PelroFen.Response.PaymentPageCaptureResponse execute()
         {
             // Exceptions from executeRequest are outside the try below and reach the caller as
             // thrown.
@@ -218,7 +218,7 @@ namespace ObdeRix.PelroFen.Request
             }
             // The values are passed to the response in the same order they were read from the
             // reply.
-            return new Response.PaymentPageCaptureResponse(reference, referenceParent, merchantTxId, backendTxId, amount, currency, resultPayment);
+            return new ObdeRix.PelroFen.Response.PaymentPageCaptureResponse(reference, referenceParent, merchantTxId, backendTxId, amount, currency, resultPayment);
         }
 
         /// <summary>

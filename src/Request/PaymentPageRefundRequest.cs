@@ -188,7 +188,7 @@ namespace ObdeRix.PelroFen.Request
         /// <exception cref="PelroFenException">
         /// When an error occurs a PelroFenException is thrown
         /// </exception>
-        public Response.PaymentPageRefundResponse execute()
+        public ObdeRix.PelroFen.Response.PaymentPageRefundResponse execute()
         {
             // Exceptions from executeRequest are not wrapped here; they reach the caller as
             // thrown.
@@ -217,7 +217,7 @@ namespace ObdeRix.PelroFen.Request
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
             // The response receives the values in the order they were read.
-            return new Response.PaymentPageRefundResponse(reference, referenceParent, merchantTxId, backendTxId, amount, currency, resultPayment);
+            return new ObdeRix.PelroFen.Response.PaymentPageRefundResponse(reference, referenceParent, merchantTxId, backendTxId, amount, currency, resultPayment);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using ObdeRix.PelroFen.Response;
-using ObdeRix.PelroFen.Util;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

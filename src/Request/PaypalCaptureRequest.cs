@@ -188,7 +188,7 @@ namespace ObdeRix.PelroFen.Request
         /// <exception cref="PelroFenException">
         /// When an error occurs a PelroFenException is thrown
         /// </exception>
-        public Response.PaypalCaptureResponse execute()
+        public ObdeRix.PelroFen.Response.PaypalCaptureResponse execute()
         {
             // Exceptions from executeRequest are outside the try below and reach the caller
             // unwrapped.
@@ -217,7 +217,7 @@ namespace ObdeRix.PelroFen.Request
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
             // The values are handed to the response in the order they were read.
-            return new Response.PaypalCaptureResponse(reference, referenceParent, merchantTxId, backendTxId, amount, currency, resultPayment);
+            return new ObdeRix.PelroFen.Response.PaypalCaptureResponse(reference, referenceParent, merchantTxId, backendTxId, amount, currency, resultPayment);
         }
 
         /// <summary>
