@@ -187,7 +187,11 @@ namespace PelroFenGateway
                     };
                     transactions[newReference] = transaction;
                     reply["reference"] = newReference;
-                    reply["mandateReference"] = get(form, "mandateReference") ?? (operation.EndsWith("payment") ? newId("mandate") : null);
+                    string mandateReference = get(form, "mandateReference") ?? (operation.EndsWith("payment") ? newId("mandate") : null);
+                    if (mandateReference != null)
+                    {
+                        reply["mandateReference"] = mandateReference;
+                    }
                     if (operation.EndsWith("start"))
                     {
                         reply["redirect"] = "http://localhost:" + port + "/redirect/" + newReference;
