@@ -17,6 +17,7 @@ namespace ObdeRix.PelroFen
         public PelroFenUrlProvider() 
         {
             loadPelroFenUrls();
+            loadSdkProperties();
         }
     }
 }

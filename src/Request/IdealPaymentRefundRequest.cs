@@ -51,8 +51,7 @@ namespace ObdeRix.PelroFen.Request
 
 
         /// <summary>
-        /// Keys read from the reply. Only five distinct keys are looked up, by the reads in
-        /// execute.
+        /// Keys read from the reply by execute.
         /// </summary>
         protected const string REFERENCE_RES = "reference";
         protected const string MERCHANT_TX_ID_RES = "merchantTxId";
@@ -143,7 +142,7 @@ namespace ObdeRix.PelroFen.Request
             try
             {
                 resultReference = JsonTools.getString(jsonObj, REFERENCE_RES);
-                referenceInternal = JsonTools.getString(jsonObj, REFERENCE_RES);
+                referenceInternal = JsonTools.getString(jsonObj, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(jsonObj, BACKEND_TX_ID_RES);
                 amount = JsonTools.getInt(jsonObj, AMOUNT_RES);
                 currency = JsonTools.getString(jsonObj, CURRENCY_RES);

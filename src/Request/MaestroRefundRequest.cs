@@ -31,8 +31,8 @@ namespace ObdeRix.PelroFen.Request
         protected const String KASSENZEICHEN_REQ = "kassenzeichen";
 
         /// <summary>
-        /// Response keys; execute reads BACKEND_TX_ID_RES and RESULT_PAYMENT_RES through the
-        /// constants and the other keys through equal literals.
+        /// Response keys; execute reads MERCHANT_TX_ID_RES, BACKEND_TX_ID_RES and
+        /// RESULT_PAYMENT_RES through the constants and the other keys through equal literals.
         /// </summary>
         protected const String REFERENCE_RES = "reference";
         protected const String MERCHANT_TX_ID_RES = "merchantTxId";
@@ -111,7 +111,7 @@ namespace ObdeRix.PelroFen.Request
             int? tResultPayment = null;
             try {
                 tReference = JsonTools.getString(root, "reference");
-                tResultPaymentReference = JsonTools.getString(root, "reference");
+                tResultPaymentReference = JsonTools.getString(root, MERCHANT_TX_ID_RES);
                 tBackendTxId = JsonTools.getString(root, BACKEND_TX_ID_RES);
                 tAmountTotal = JsonTools.getInt(root, "amount");
                 tCurrency = JsonTools.getString(root, "currency");

@@ -23,8 +23,8 @@ namespace ObdeRix.PelroFen.Request
         protected const string REFERENCE_REQ = "reference";
 
         /// <summary>
-        /// As in the capture request, REFERENCE_RES feeds both the transaction reference and the
-        /// reference returned.
+        /// REFERENCE_RES feeds the transaction reference and MERCHANT_TX_ID_RES the merchant
+        /// transaction id returned.
         /// </summary>
         protected const string REFERENCE_RES = "reference";
         protected const string REFERENCE_PARENT_RES = "referenceParent";
@@ -178,7 +178,7 @@ namespace ObdeRix.PelroFen.Request
                 // with those nulls.
                 pelroFenTransactionReference = JsonTools.getString(Jsonresp, REFERENCE_RES);
                 referenceParent = JsonTools.getString(Jsonresp, REFERENCE_PARENT_RES);
-                reference = JsonTools.getString(Jsonresp, REFERENCE_RES);
+                reference = JsonTools.getString(Jsonresp, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(Jsonresp, BACKEND_TX_ID_RES);
                 amount = JsonTools.getInt(Jsonresp, AMOUNT_RES);
                 currency = JsonTools.getString(Jsonresp, CURRENCY_RES);

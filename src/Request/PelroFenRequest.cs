@@ -244,7 +244,7 @@ namespace ObdeRix.PelroFen.Request
 			}
 
 			string hashHeaderField = response.HeaderField;
-			if (hashHeaderField == null)
+			if (String.IsNullOrEmpty(hashHeaderField))
 			{
 				throw new PelroFenException("missing response '" + RESPONSE_HASH_HEADER + "' header field");
 			}

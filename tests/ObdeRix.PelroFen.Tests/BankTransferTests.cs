@@ -109,6 +109,7 @@ namespace ObdeRix.PelroFen.Tests
             IdealPaymentRefundResponse refund = at(project.createIdealPaymentRefundRequest("id-1", 250, "EUR", payment.Reference),
                 urls.getIdealPaymentRefundUrl()).execute();
             assertFollowUp(refund, payment.Reference, 250);
+            Assert.Equal("id-1", refund.MerchantTxId);
 
             IdealSenderInfoResponse sender = at(project.createIdealSenderInfoRequest(payment.Reference), urls.getIdealSenderInfoUrl()).execute();
             Assert.Equal("Holder of " + payment.Reference, sender.Accountholder);

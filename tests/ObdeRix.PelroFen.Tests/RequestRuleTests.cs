@@ -74,11 +74,11 @@ namespace ObdeRix.PelroFen.Tests
             string body = "{\"rc\":0,\"msg\":\"\",\"bic\":\"BKAUATWW\",\"bankname\":\"Bank\",\"eps\":1}";
             EpsBankstatusRequest unsigned = project.createEpsBankstatusRequest("BKAUATWW");
             unsigned.setOtherUrl(replyOnce(body, null));
-            Assert.Throws<PelroFenException>(() => unsigned.execute());
+            Assert.Equal("missing response 'hash' header field", Assert.Throws<PelroFenException>(() => unsigned.execute()).Message);
 
             EpsBankstatusRequest mismatched = project.createEpsBankstatusRequest("BKAUATWW");
             mismatched.setOtherUrl(replyOnce(body, hmac(body + " ", GatewayFixture.PASSWORD)));
-            Assert.Throws<PelroFenException>(() => mismatched.execute());
+            Assert.Equal("Error response hash mismatch", Assert.Throws<PelroFenException>(() => mismatched.execute()).Message);
 
             EpsBankstatusRequest signed = project.createEpsBankstatusRequest("BKAUATWW");
             signed.setOtherUrl(replyOnce(body, hmac(body, GatewayFixture.PASSWORD).ToLowerInvariant()));
@@ -122,6 +122,7 @@ namespace ObdeRix.PelroFen.Tests
             Assert.StartsWith("https://payment.pelrofen.example/pelrofen/v2/", new PelroFenUrlProvider(null).getEpsBankstatusUrl());
             Assert.Equal("https://payment.obderix.example/pelrofen/api/v2/transaction/capture", urls.getCreditCardCaptureUrl());
             Assert.Equal("2.5.13", new PelroFenUrlProvider("gc2-preprod").getSdkVersion());
+            Assert.Equal("2.5.13", new PelroFenUrlProvider().getSdkVersion());
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace ObdeRix.PelroFen.Tests
             PaypalRefundResponse refund = at(project.createPaypalRefundRequest("pp-1", 1800, "EUR", started.Reference, "Refund"),
                 urls.getPaypalRefundUrl()).execute();
             assertFollowUp(refund, started.Reference, 1800);
+            Assert.Equal("pp-1", refund.MerchantTxId);
         }
 
         [Fact]
@@ -89,10 +90,12 @@ namespace ObdeRix.PelroFen.Tests
             MaestroCaptureResponse capture = at(project.createMaestroCaptureRequest("ma-1", 2100, "EUR", started.Reference, "Capture",
                 null), urls.getMaestroCaptureUrl()).execute();
             assertFollowUp(capture, started.Reference, 2100);
+            Assert.Equal("ma-1", capture.MerchantTxId);
 
             MaestroRefundResponse refund = at(project.createMaestroRefundRequest("ma-1", 600, "EUR", started.Reference, "Refund",
                 null), urls.getMaestroRefundUrl()).execute();
             assertFollowUp(refund, started.Reference, 600);
+            Assert.Equal("ma-1", refund.MerchantTxId);
         }
 
         [Fact]
