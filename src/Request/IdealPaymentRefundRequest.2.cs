@@ -124,7 +124,7 @@ namespace ObdeRix.PelroFen.Request
             try
             {
                 referenceOut = JsonTools.getString(output, REFERENCE_RES);
-                referenceIn = JsonTools.getString(output, REFERENCE_RES);
+                referenceIn = JsonTools.getString(output, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(output, BACKEND_TX_ID_RES);
                 // Numeric fields are held as int? so that a value absent from the reply can be
                 // kept as null instead of zero.

@@ -139,7 +139,7 @@ namespace ObdeRix.PelroFen.Request
             try
             {
                 referenceOut = JsonTools.getString(output, REFERENCE_RES);
-                referenceIn = JsonTools.getString(output, REFERENCE_RES);
+                referenceIn = JsonTools.getString(output, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(output, BACKEND_TX_ID_RES);
                 // int? keeps a missing amount as null rather than zero.
                 amountOut = JsonTools.getInt(output, AMOUNT_RES);

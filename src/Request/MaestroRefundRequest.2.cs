@@ -137,7 +137,7 @@ namespace ObdeRix.PelroFen.Request
             try
             {
                 referenceOut = JsonTools.getString(output, REFERENCE_RES);
-                referenceIn = JsonTools.getString(output, REFERENCE_RES);
+                referenceIn = JsonTools.getString(output, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(output, BACKEND_TX_ID_RES);
                 // int? allows the reply to omit the amount.
                 amountOut = JsonTools.getInt(output, AMOUNT_RES);

@@ -75,11 +75,10 @@ namespace ObdeRix.PelroFen.Request
             int? resultPayment;
             try
             {
-                // reference and resultReference both read the "reference" key, so they always hold
-                // the same value.
+                // resultReference holds the reply's merchant transaction id.
                 reference = JsonTools.getString(jsonObject, REFERENCE_RES);
                 referenceParent = JsonTools.getString(jsonObject, REFERENCE_PARENT_RES);
-                resultReference = JsonTools.getString(jsonObject, REFERENCE_RES);
+                resultReference = JsonTools.getString(jsonObject, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(jsonObject, BACKEND_TX_ID_RES);
                 // Nullable, so a missing amount or result code comes back as null rather than
                 // zero.

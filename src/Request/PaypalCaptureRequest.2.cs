@@ -24,8 +24,8 @@ namespace ObdeRix.PelroFen.Request
         protected const string KASSENZEICHEN_REQ = "kassenzeichen";
 
         /// <summary>
-        /// REFERENCE_RES is read twice in execute(), once as the transaction reference and once as
-        /// the plain reference, so both response fields receive the same value.
+        /// execute() reads REFERENCE_RES as the transaction reference and MERCHANT_TX_ID_RES as
+        /// the merchant transaction id.
         /// </summary>
         protected const string REFERENCE_RES = "reference";
         protected const string REFERENCE_PARENT_RES = "referenceParent";
@@ -193,7 +193,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 pelroFenTransactionReference = JsonTools.getString(Jsonresp, REFERENCE_RES);
                 referenceParent = JsonTools.getString(Jsonresp, REFERENCE_PARENT_RES);
-                reference = JsonTools.getString(Jsonresp, REFERENCE_RES);
+                reference = JsonTools.getString(Jsonresp, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(Jsonresp, BACKEND_TX_ID_RES);
                 // getInt returns int?, so an amount or resultPayment missing from the response can
                 // reach the response object as null.
