@@ -1,7 +1,3 @@
-using System;
-using System.Web;
-
-
 namespace ObdeRix.PelroFen
 {
     /// <summary>
