@@ -187,7 +187,7 @@ namespace ObdeRix.PelroFen.Request
 					else if (tokenValue.Type == JTokenType.Integer)
 					{
 						// An integer member comes back as its decimal text, e.g. 42 becomes "42".
-						value = tokenValue.Value<int>().ToString(); ;
+						value = tokenValue.Value<int>().ToString();
 					}
 					else if (tokenValue.Type == JTokenType.Null)
 					{
@@ -255,9 +255,7 @@ namespace ObdeRix.PelroFen.Request
 			{
 				throw new PelroFenException("Error response hash mismatch");
 			}
-			{
-				return jsonObject;
-			}
+			return jsonObject;
 		}
 
 		/// <summary>
@@ -409,8 +407,7 @@ namespace ObdeRix.PelroFen.Request
 			{
 				WebRequest webRequest = WebRequest.Create(gcurl);
 				webRequest.Method = "POST";
-				HttpRequestCachePolicy noCachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.NoCacheNoStore);
-				webRequest.CachePolicy = noCachePolicy;
+				webRequest.CachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.NoCacheNoStore);
 
 				byte[] body = Encoding.UTF8.GetBytes(messageBody);
 
@@ -450,12 +447,11 @@ namespace ObdeRix.PelroFen.Request
 				char[] rBuffer = new char[256];
 				// Reads up to 256 characters at a time until Read returns 0 at the end of the
 				// stream.
-				int count = reader.Read(rBuffer, 0, 256);
+				int count = reader.Read(rBuffer, 0, rBuffer.Length);
 				while (count > 0)
 				{
-					String requestData = new String(rBuffer, 0, count);
-					responseMessageBodyBuffer.Append(requestData);
-					count = reader.Read(rBuffer, 0, 256);
+					responseMessageBodyBuffer.Append(new String(rBuffer, 0, count));
+					count = reader.Read(rBuffer, 0, rBuffer.Length);
 				}
 				string responseMessageBody = responseMessageBodyBuffer.ToString();
 
@@ -529,7 +525,7 @@ namespace ObdeRix.PelroFen.Request
 		{
 			if (ex is PelroFenException)
 			{
-				throw (PelroFenException)ex;
+				throw ex;
 			}
 			else
 			{
