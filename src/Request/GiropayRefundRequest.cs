@@ -176,7 +176,7 @@ namespace ObdeRix.PelroFen.Request
             // These are locals, separate from the request fields. merchantTxId and amount shadow
             // the fields of the same name, so from here on they hold the reply's values, not the
             // ones that were sent. amount and resultPayment are nullable ints.
-            string reference1 = null;
+            string referenceRes = null;
             string merchantTxId = null;
             string backendTxId = null;
             int? amount = null;
@@ -187,7 +187,7 @@ namespace ObdeRix.PelroFen.Request
             // executeRequest happen before this try and propagate unchanged.
             try
             {
-                reference1 = JsonTools.getString(jsonObj, REFERENCE_RES);
+                referenceRes = JsonTools.getString(jsonObj, REFERENCE_RES);
                 merchantTxId = JsonTools.getString(jsonObj, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(jsonObj, BACKEND_TX_ID_RES);
                 amount = JsonTools.getInt(jsonObj, AMOUNT_RES);
@@ -198,7 +198,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new GiropayRefundResponse(reference1, merchantTxId, backendTxId, amount, currency, resultPayment);
+            return new GiropayRefundResponse(referenceRes, merchantTxId, backendTxId, amount, currency, resultPayment);
         }
 
 

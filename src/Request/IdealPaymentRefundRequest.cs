@@ -132,7 +132,7 @@ namespace ObdeRix.PelroFen.Request
             // These locals receive the reply values. amount and resultPayment are nullable ints
             // and shadow the request field of the same name, so they hold what the reply contains.
             string resultReference = null;
-            string referenceInternal = null;
+            string merchantTxId = null;
             string backendTxId = null;
             int? amount = null;
             string currency = null;
@@ -142,7 +142,7 @@ namespace ObdeRix.PelroFen.Request
             try
             {
                 resultReference = JsonTools.getString(jsonObj, REFERENCE_RES);
-                referenceInternal = JsonTools.getString(jsonObj, MERCHANT_TX_ID_RES);
+                merchantTxId = JsonTools.getString(jsonObj, MERCHANT_TX_ID_RES);
                 backendTxId = JsonTools.getString(jsonObj, BACKEND_TX_ID_RES);
                 amount = JsonTools.getInt(jsonObj, AMOUNT_RES);
                 currency = JsonTools.getString(jsonObj, CURRENCY_RES);
@@ -152,7 +152,7 @@ namespace ObdeRix.PelroFen.Request
             {
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new IdealPaymentRefundResponse(resultReference, referenceInternal, backendTxId, amount, currency, resultPayment);
+            return new IdealPaymentRefundResponse(resultReference, merchantTxId, backendTxId, amount, currency, resultPayment);
         }
 
 

@@ -106,14 +106,14 @@ namespace ObdeRix.PelroFen.Request
             JObject root = executeRequest();
 
             String tReference = null;
-            String tResultPaymentReference =  null;
+            String tMerchantTxId =  null;
             String tBackendTxId = null; 
             int? tAmountTotal = null;
             String tCurrency =  null;
             int? tResultPayment = null;
             try {
                 tReference = JsonTools.getString(root, "reference");
-                tResultPaymentReference = JsonTools.getString(root, MERCHANT_TX_ID_RES);
+                tMerchantTxId = JsonTools.getString(root, MERCHANT_TX_ID_RES);
                 tBackendTxId = JsonTools.getString(root, BACKEND_TX_ID_RES);
                 tAmountTotal = JsonTools.getInt(root, "amount");
                 tCurrency = JsonTools.getString(root, "currency");
@@ -122,7 +122,7 @@ namespace ObdeRix.PelroFen.Request
                 throw new PelroFenException("Error parsing HTTP response",e);
             }
 
-            return new MaestroCaptureResponse(tReference, tResultPaymentReference, tBackendTxId, tAmountTotal, tCurrency, tResultPayment);
+            return new MaestroCaptureResponse(tReference, tMerchantTxId, tBackendTxId, tAmountTotal, tCurrency, tResultPayment);
         }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace ObdeRix.PelroFen.Request
             JObject root = executeRequest();
 
             String tReference;
-            String tResultPaymentReference;
+            String tReferenceParent;
             String tMerchantTxId; 
             String tBackendTxId; 
             int? tAmountTotal;
@@ -85,7 +85,7 @@ namespace ObdeRix.PelroFen.Request
             int? tResultPayment;
             try {
                 tReference = JsonTools.getString(root, "reference");
-                tResultPaymentReference = JsonTools.getString(root, REFERENCE_PARENT_RES);
+                tReferenceParent = JsonTools.getString(root, REFERENCE_PARENT_RES);
                 tMerchantTxId = JsonTools.getString(root, "merchantTxId");
                 tBackendTxId = JsonTools.getString(root, BACKEND_TX_ID_RES);
                 tAmountTotal = JsonTools.getInt(root, AMOUNT_RES);
@@ -95,7 +95,7 @@ namespace ObdeRix.PelroFen.Request
                 throw new PelroFenException("Error parsing HTTP response",e);
             }
 
-            return new PaydirektCancelResponse(tReference, tResultPaymentReference, tMerchantTxId, tBackendTxId, tAmountTotal, tCurrency, tResultPayment);
+            return new PaydirektCancelResponse(tReference, tReferenceParent, tMerchantTxId, tBackendTxId, tAmountTotal, tCurrency, tResultPayment);
         }
 
         /// <summary>
