@@ -63,8 +63,8 @@ namespace ObdeRix.PelroFen.Request
         /// </summary>
         protected override void addParameters(List<RequestEntry> parameters)
         {
-            parameters.Add(new RequestEntry(){Key = "merchantTxId", Value = merchantTxId});
-            parameters.Add(new RequestEntry(){Key = "reference", Value = reference});
+            parameters.Add(new RequestEntry(){Key = MERCHANT_TX_ID_REQ, Value = merchantTxId});
+            parameters.Add(new RequestEntry(){Key = REFERENCE_REQ, Value = reference});
         }
 
         /// <summary>
@@ -84,9 +84,9 @@ namespace ObdeRix.PelroFen.Request
             String tCurrency;
             int? tResultPayment;
             try {
-                tReference = JsonTools.getString(root, "reference");
+                tReference = JsonTools.getString(root, REFERENCE_RES);
                 tReferenceParent = JsonTools.getString(root, REFERENCE_PARENT_RES);
-                tMerchantTxId = JsonTools.getString(root, "merchantTxId");
+                tMerchantTxId = JsonTools.getString(root, MERCHANT_TX_ID_RES);
                 tBackendTxId = JsonTools.getString(root, BACKEND_TX_ID_RES);
                 tAmountTotal = JsonTools.getInt(root, AMOUNT_RES);
                 tCurrency = JsonTools.getString(root, CURRENCY_RES);

@@ -20,8 +20,7 @@ namespace ObdeRix.PelroFen.Request
     {
 
         /// <summary>
-        /// These are the request key names. addParameters writes merchantTxId, amount, currency and
-        /// reference as equal literal strings, so a key change must be made in both places.
+        /// These are the request key names that addParameters sends.
         /// </summary>
         protected const String MERCHANT_TX_ID_REQ = "merchantTxId";
         protected const String AMOUNT_REQ = "amount";
@@ -31,8 +30,7 @@ namespace ObdeRix.PelroFen.Request
         protected const String MERCHANT_RECONCILIATION_REFERENCE_NUMBER_REQ = "merchantReconciliationReferenceNumber";
 
         /// <summary>
-        /// Response keys; execute reads only BACKEND_TX_ID_RES and RESULT_PAYMENT_RES through
-        /// constants.
+        /// Response keys that execute reads.
         /// </summary>
         protected const String REFERENCE_RES = "reference";
         protected const String MERCHANT_TX_ID_RES = "merchantTxId";
@@ -87,11 +85,11 @@ namespace ObdeRix.PelroFen.Request
         /// </summary>
         protected override void addParameters(List<RequestEntry> parameters)
         {
-            parameters.Add(new RequestEntry(){Key = "merchantTxId", Value = merchantTxId});
-            parameters.Add(new RequestEntry(){Key = "amount", Value = amount.ToString()});
-            parameters.Add(new RequestEntry(){Key = "currency", Value = currency});
+            parameters.Add(new RequestEntry(){Key = MERCHANT_TX_ID_REQ, Value = merchantTxId});
+            parameters.Add(new RequestEntry(){Key = AMOUNT_REQ, Value = amount.ToString()});
+            parameters.Add(new RequestEntry(){Key = CURRENCY_REQ, Value = currency});
             parameters.Add(new RequestEntry(){Key = PURPOSE_REQ, Value = purpose});
-            parameters.Add(new RequestEntry(){Key = "reference", Value = reference});
+            parameters.Add(new RequestEntry(){Key = REFERENCE_REQ, Value = reference});
             if(merchantReconciliationReferenceNumber != null) {
                 parameters.Add(new RequestEntry(){Key = MERCHANT_RECONCILIATION_REFERENCE_NUMBER_REQ, Value = merchantReconciliationReferenceNumber});
             }
@@ -113,11 +111,11 @@ namespace ObdeRix.PelroFen.Request
             String tCurrency = null;
             int? tResultPayment = null;
             try {
-                tReference = JsonTools.getString(root, "reference");
-                tMerchantTxId = JsonTools.getString(root, "merchantTxId");
+                tReference = JsonTools.getString(root, REFERENCE_RES);
+                tMerchantTxId = JsonTools.getString(root, MERCHANT_TX_ID_RES);
                 tBackendTxId = JsonTools.getString(root, BACKEND_TX_ID_RES);
-                tAmountTotal = JsonTools.getInt(root, "amount");
-                tCurrency = JsonTools.getString(root, "currency");
+                tAmountTotal = JsonTools.getInt(root, AMOUNT_RES);
+                tCurrency = JsonTools.getString(root, CURRENCY_RES);
                 tResultPayment = JsonTools.getInt(root, RESULT_PAYMENT_RES);
             } catch(Exception e) {
                 throw new PelroFenException("Error parsing HTTP response",e);

@@ -13,8 +13,7 @@ namespace ObdeRix.PelroFen.Request
     public class PaypalRefundRequest : PelroFenRequest
     {
         /// <summary>
-        /// AMOUNT_REQ and CURRENCY_REQ match the literals used in addParameters; change both
-        /// together.
+        /// These are the request key names that addParameters sends.
         /// </summary>
         protected const string MERCHANT_TX_ID_REQ = "merchantTxId";
         protected const string AMOUNT_REQ = "amount";
@@ -138,12 +137,12 @@ namespace ObdeRix.PelroFen.Request
             // The int is converted to its decimal string with no separators.
             parameters.Add(new RequestEntry
             {
-                Key = "amount",
+                Key = AMOUNT_REQ,
                 Value = this.amount.ToString()
             });
             parameters.Add(new RequestEntry
             {
-                Key = "currency",
+                Key = CURRENCY_REQ,
                 Value = this.currency
             });
             // A null purpose is left out of the request rather than sent empty.
