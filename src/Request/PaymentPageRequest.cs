@@ -755,7 +755,7 @@ namespace ObdeRix.PelroFen.Request
         protected const String QRCODE_RES = "qrcode";
 
         /**
-         * Executes this request and calls the beckend PelroFen Web Service
+         * Executes this request and calls the backend PelroFen Web Service
          * 
          */
         public PaymentPageResponse execute()

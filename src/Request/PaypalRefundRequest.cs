@@ -162,11 +162,11 @@ namespace ObdeRix.PelroFen.Request
         {
             // Failures inside executeRequest are not wrapped here; only the parsing of the
             // response is.
-            Newtonsoft.Json.Linq.JObject Jsonresp = this.executeRequest();
+            Newtonsoft.Json.Linq.JObject jsonResponse = this.executeRequest();
 
             String pelroFenTransactionReference;
             String referenceParent;
-            String reference;
+            String merchantTxId;
             String backendTxId;
             int? amount;
             String currency;
@@ -175,13 +175,13 @@ namespace ObdeRix.PelroFen.Request
             {
                 // Each value read may be null if the field is absent, and the response is built
                 // with those nulls.
-                pelroFenTransactionReference = JsonTools.getString(Jsonresp, REFERENCE_RES);
-                referenceParent = JsonTools.getString(Jsonresp, REFERENCE_PARENT_RES);
-                reference = JsonTools.getString(Jsonresp, MERCHANT_TX_ID_RES);
-                backendTxId = JsonTools.getString(Jsonresp, BACKEND_TX_ID_RES);
-                amount = JsonTools.getInt(Jsonresp, AMOUNT_RES);
-                currency = JsonTools.getString(Jsonresp, CURRENCY_RES);
-                resultPayment = JsonTools.getInt(Jsonresp, RESULT_PAYMENT_RES);
+                pelroFenTransactionReference = JsonTools.getString(jsonResponse, REFERENCE_RES);
+                referenceParent = JsonTools.getString(jsonResponse, REFERENCE_PARENT_RES);
+                merchantTxId = JsonTools.getString(jsonResponse, MERCHANT_TX_ID_RES);
+                backendTxId = JsonTools.getString(jsonResponse, BACKEND_TX_ID_RES);
+                amount = JsonTools.getInt(jsonResponse, AMOUNT_RES);
+                currency = JsonTools.getString(jsonResponse, CURRENCY_RES);
+                resultPayment = JsonTools.getInt(jsonResponse, RESULT_PAYMENT_RES);
 
 
             }
@@ -190,7 +190,7 @@ namespace ObdeRix.PelroFen.Request
                 // Any parsing failure becomes one PelroFenException carrying the cause.
                 throw new PelroFenException("Error parsing HTTP response", e);
             }
-            return new PaypalRefundResponse(pelroFenTransactionReference, referenceParent, reference, backendTxId, amount, currency, resultPayment);
+            return new PaypalRefundResponse(pelroFenTransactionReference, referenceParent, merchantTxId, backendTxId, amount, currency, resultPayment);
 
         }
 

@@ -146,7 +146,7 @@ namespace ObdeRix.PelroFen.Request
         protected const String REDIRECT_RES = "redirect";
 
         /**
-         * Executes this request and calls the beckend PelroFen Web Service
+         * Executes this request and calls the backend PelroFen Web Service
          * 
          */
         public PaypalTransactionResponse execute()
