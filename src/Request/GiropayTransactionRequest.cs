@@ -541,9 +541,9 @@ namespace ObdeRix.PelroFen.Request
                     int? grossAmount = item.GrossAmount;
                     if (grossAmount != null)
                     {
-                        // The value is cast to long, which matches JValue's integer constructor,
-                        // so it serializes as a JSON integer such as 350 rather than as text.
-                        itemObj.Add("grossAmount", new JValue((long)grossAmount.Value));
+                        // JValue's integer constructor takes it as a long, so it serializes as a
+                        // JSON integer such as 350 rather than as text.
+                        itemObj.Add("grossAmount", new JValue(grossAmount.Value));
                     }
                     // Items keep their array order in the JSON array.
                     cartAry.Add(itemObj);
