@@ -5,7 +5,7 @@ using Xunit;
 namespace ObdeRix.PelroFen.Tests
 {
     /// <summary>
-    /// Base of the job tests: a Project of the stand-in's project, the gateway URLs of its
+    /// Base of the request tests: a Project of the stand-in's project, the gateway URLs of its
     /// Merchant, and what the stand-in received last.
     /// </summary>
     [Collection("gateway")]
