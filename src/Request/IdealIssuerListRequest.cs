@@ -54,27 +54,27 @@ namespace ObdeRix.PelroFen.Request
             {
                 // JObject.GetValue returns null when the key is absent. A missing issuer key is
                 // therefore not an error; it leaves issuer null instead of an empty dictionary.
-                JToken valueJ = jsonObj.GetValue(ISSUER_RES);
-                if (valueJ != null)
+                JToken issuerToken = jsonObj.GetValue(ISSUER_RES);
+                if (issuerToken != null)
                 {
-                    if (valueJ.Type == JTokenType.Object)
+                    if (issuerToken.Type == JTokenType.Object)
                     {
-                        Dictionary<string, string> valueHM = new Dictionary<string, string>();
-                        JObject valueO = valueJ.Value<JObject>();
+                        Dictionary<string, string> issuerDict = new Dictionary<string, string>();
+                        JObject issuerObject = issuerToken.Value<JObject>();
                         // Each property becomes one dictionary entry. For example, a reply issuer
                         // of {"A1":"Bank one"} yields the key A1 with the value "Bank one".
-                        foreach (JProperty prop in valueO.Properties())
+                        foreach (JProperty prop in issuerObject.Properties())
                         {
                             // A JSON null is a token of type Null, not a C# null. Such a value
                             // fails the string test below and throws "invalid json value type".
-                            JToken valueTemp = valueO.GetValue(prop.Name);
-                            if (valueTemp != null)
+                            JToken tokenValue = issuerObject.GetValue(prop.Name);
+                            if (tokenValue != null)
                             {
-                                if (valueTemp.Type == JTokenType.String)
+                                if (tokenValue.Type == JTokenType.String)
                                 {
                                     // Property names within one JObject are distinct, so Add does
                                     // not meet a duplicate key here.
-                                    valueHM.Add(prop.Name, valueTemp.Value<string>());
+                                    issuerDict.Add(prop.Name, tokenValue.Value<string>());
                                 }
                                 else
                                 {
@@ -88,7 +88,7 @@ namespace ObdeRix.PelroFen.Request
                         }
                         // issuer is assigned only after every property has passed, so a partially
                         // filled dictionary never reaches the response.
-                        issuer = valueHM;
+                        issuer = issuerDict;
                     }
                     else
                     {
